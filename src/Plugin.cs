@@ -60,9 +60,11 @@ namespace ShipStorageFix
                 {
                     var entryData = JsonConvert.DeserializeObject<Il2CppSystem.Collections.Generic.Dictionary<string,string>>(entry.InstanceData);
                     // The container's details are a JSON dictionary of strings whose entry under
-                    // this key is itself JSON holding the saved root UUID. A missing key throws
-                    // and stops the loop.
-                    var instanceData = JsonConvert.DeserializeObject<WorldDBService.V7LDSInstanceData>(entryData["_5a574b2b6764eb9428c646bf7c778da0_7229481547701622468"]);
+                    // this key is itself JSON holding the saved root UUID. One without the key is
+                    // skipped.
+                    if (!entryData.TryGetValue("_5a574b2b6764eb9428c646bf7c778da0_7229481547701622468", out var rootJson))
+                        continue;
+                    var instanceData = JsonConvert.DeserializeObject<WorldDBService.V7LDSInstanceData>(rootJson);
 
                     // Only a mismatch is written back, so containers whose saved root is also -1
                     // cause no update.
