@@ -41,7 +41,7 @@ namespace ShipStorageFix
 
         [HarmonyPatch(typeof(WorldDBService), nameof(WorldDBService.RemoveInvalidContainers))]
         [HarmonyPrefix]
-        public static void WorldDBService_InitDatabase(WorldDBService __instance)
+        public static void WorldDBService_RemoveInvalidContainers(WorldDBService __instance)
         {
             // Runs before RemoveInvalidContainers so that containers whose root link can be
             // restored are repaired first; a prefix returning void never skips the original
