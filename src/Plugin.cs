@@ -50,10 +50,10 @@ namespace ShipStorageFix
             if (__instance._worldData.Version != 8)
                 return;
             
-            foreach (Il2CppSystem.Object? entryObj in ((Il2CppObjectBase)__instance._ldsContainers.FindAll())
+            foreach (Il2CppSystem.Object? entryObj in __instance._ldsContainers.FindAll()
                          .Cast<Il2CppSystem.Collections.IEnumerable>().WrapToManaged())
             {
-                LDSEntityEntry entry = ((Il2CppObjectBase)entryObj).Cast<LDSEntityEntry>();
+                LDSEntityEntry entry = entryObj.Cast<LDSEntityEntry>();
                 // A RootUid of "-1" marks a container that looks unattached; all others are left
                 // as they are.
                 if (entry.RootUid == "-1")
